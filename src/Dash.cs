@@ -1,0 +1,24 @@
+using UnityEngine;
+
+/// <summary>
+/// The Dash power-up is marked as got once its chest is opened.
+/// </summary>
+public class Dash : MonoBehaviour {
+    public static Dash main;
+
+    public bool got;
+
+    public ChestController chest;
+
+    // Start is called before the first frame update
+    void Start() {
+        main = this;
+    }
+
+    // Update is called once per frame
+    void Update() {
+        if (chest.opened) {
+            got = true;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+
+/// <summary>
+/// main is the last instance to wake.
+/// </summary>
+public class EnemyDeath : MonoBehaviour
+{
+    AudioSource audioData;
+    public static EnemyDeath main;
+    void Awake()
+    {
+        main = this;
+    }
+    // Touched. Play the sound.
+    public void PlaySound()
+    {
+        // Pitch is varied by up to 20% either way so repeated sounds don't all match.
+        audioData = GetComponent<AudioSource>();
+        audioData.pitch = Random.Range(0.8f, 1.2f);
+        audioData.Play(0);
+    }
+}

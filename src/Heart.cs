@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public class Heart : MonoBehaviour
+{
+    public GameObject target;
+    public float maxRange ;
+    public float minRange ;
+    public PlayerController player;
+    Vector3 targetTran;
+
+    /// <summary>
+    /// targetTran is stored but never read.
+    /// </summary>
+    void Start()
+    {
+        target = GameObject.FindWithTag("Player");
+        targetTran = target.transform.position;
+    }
+
+    void Update()
+    {
+        // Collected only inside the ring between minRange and maxRange.
+        if (Vector3.Distance(transform.position, target.transform.position) < maxRange && Vector3.Distance(transform.position, target.transform.position) > minRange)
+        {
+            gameObject.SetActive(false);
+            // Plus 5 with no cap, so 98 becomes 103, over the max of 100.
+            if (player.health < 100)
+            {
+                player.health += 5;
+            }
+        }
+    }
+}
