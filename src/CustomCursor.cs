@@ -107,9 +107,9 @@ public class CustomCursor : MonoBehaviour {
                     circlePoints.Add(lastPoint);
                     dieTime.Add(Time.time + maxDrawTime);
                 }
-                while (dieTime.Count > 0 && dieTime[dieTime.Count - 1] < Time.time) {
-                    dieTime.RemoveAt(dieTime.Count - 1);
-                    circlePoints.RemoveAt(circlePoints.Count - 1);
+                while (dieTime.Count > 0 && dieTime[0] < Time.time) {
+                    dieTime.RemoveAt(0);
+                    circlePoints.RemoveAt(0);
                 }
                 // While drawing, the method returns early, so the stroke is judged only after the
                 // button is released.

@@ -85,7 +85,8 @@ public class Door : MonoBehaviour
             yield return null;
         }
 
-        // The fade-in ends just under full alpha, so this write is left at that last value.
+        // The loop stops before time reaches 1, so full alpha is set here.
+        col.a = 1;
         plySprite.color = col;
 
         openDoorSprite.enabled = false;

@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Shows one power-up icon a frame and leaves it on; the first granted item in this order wins that
-/// frame.
+/// Shows the icon of each granted power-up and leaves it on.
 /// </summary>
 public class PowerUpIcons : MonoBehaviour
 {
@@ -25,13 +24,16 @@ public class PowerUpIcons : MonoBehaviour
 		if(TimeUp.main.got)
 		{
 			timeIcon.SetActive(true);
-		}else if(Dash.main.got)
+		}
+		if(Dash.main.got)
 		{
 			dashIcon.SetActive(true);
-		}else if(Damage.main.got)
+		}
+		if(Damage.main.got)
 		{
 			damageIcon.SetActive(true);
-		}else if(Key.main.got)
+		}
+		if(Key.main.got)
 		{
 			keyIcon.SetActive(true);
 		}
