@@ -196,6 +196,8 @@ public class JobTests : Player {
         WalkTo(S + new Vector3(12, 1, 0));
         Play("press Interact\nwait 1");
         Assert.True(player.allowEnteringDoors);
+        Assert.True(Find("Time Icon").activeSelf);
+        Assert.True(Find("Key Icon").activeSelf);
         WalkTo(S + new Vector3(6, -4, 0));
         Wait(8);
         Assert.Equal("Damage Chest Open", Script<SpriteRenderer>("Damage Chest").sprite.name);
@@ -243,6 +245,7 @@ public class JobTests : Player {
         Wait(6);
         Assert.False(slime);
         Assert.Single(Output.Split('\n'), line => line == "♪ Enemy Death");
+        Assert.DoesNotContain("Exception", Output);
         var player = PlayerController.main;
         WalkTo(S + new Vector3(0, -4, 0));
         Wait(1);
@@ -306,14 +309,8 @@ public class JobTests : Player {
         ReachMainFromTutorial();
         Assert.True(music.m2.isPlaying);
         Assert.False(music.m1.isPlaying);
-        WalkTo(S + new Vector3(12, 1, 0));
-        Play("press Interact\nwait 1");
-        WalkTo(S);
-        WalkTo(S + new Vector3(0, -5.2f, 0));
-        Play("press Interact\nwait 60");
-        WalkTo(S + new Vector3(0, -9.2f, 0));
         Assert.False(music.m3.isPlaying);
-        Play("press Interact\nwait 60");
+        ThroughTheDoors();
         Assert.True(music.m3.isPlaying);
         Assert.True(music.enterBoss.isPlaying);
         Assert.False(music.m2.isPlaying);

@@ -46,18 +46,24 @@ public abstract class Player : IDisposable {
 
     static string N(float f) => f.ToString("F0", CultureInfo.InvariantCulture);
 
-    /// <summary>A round stroke of the left button round a point of the world, as the screen shows it now.
-    /// The first four points are the unreliable start of the stroke that the cursor clips.</summary>
-    protected static void Circle(Vector3 centre, float radius = 1.2f, int points = 12) {
-        Vector3 camera = Camera.main.transform.position;
-        string Mouse(int k) {
-            float a = 2 * (float)Math.PI * k / points;
-            return $"mouse {N((centre.x - camera.x + radius * Mathf.Cos(a)) * 100 + 400)} {N((centre.y - camera.y + radius * Mathf.Sin(a)) * 100 + 300)}\n";
-        }
-        string stroke = Mouse(-4) + "down\nwait 1\n";
-        for (int k = -3; k < points; k++) stroke += Mouse(k) + "wait 1\n";
-        Play(stroke + "up\nwait 2");
+    /// <summary>The commands that move the mouse over points of the world as the screen shows them now,
+    /// one frame each.</summary>
+    protected static string Moves(System.Collections.Generic.IEnumerable<Vector2> points) {
+        Vector2 camera = Camera.main.transform.position;
+        return string.Concat(points.Select(p => $"mouse {N((p.x - camera.x) * 100 + 400)} {N((p.y - camera.y) * 100 + 300)}\nwait 1\n"));
     }
+
+    /// <summary>The points of an ellipse round a point, starting with the four unreliable points of a
+    /// stroke's start that the cursor clips.</summary>
+    protected static Vector2[] Ring(Vector2 centre, float radius, int points, float squash = 1) =>
+        Enumerable.Range(-4, points + 4).Select(k => 2 * (float)Math.PI * k / points)
+            .Select(a => centre + new Vector2(radius * Mathf.Cos(a), radius * squash * Mathf.Sin(a))).ToArray();
+
+    /// <summary>A round stroke of the left button round a point of the world.</summary>
+    protected static void Circle(Vector3 centre, float radius = 1.2f, int points = 12) => Stroke(Ring(centre, radius, points));
+
+    protected static void Stroke(Vector2[] points) =>
+        Play(Moves(points.Take(1)) + "down\n" + Moves(points.Skip(1)) + "up\nwait 2");
 
     /// <summary>Walks the player with the axes until it stands at the point, or falls.</summary>
     protected static void WalkTo(Vector3 target) {
@@ -91,6 +97,11 @@ public abstract class Player : IDisposable {
         ReachMain();
         WalkTo(S + new Vector3(3, 1, 0));
         Play("press Interact\nwait 1");
+        ThroughTheDoors();
+    }
+
+    /// <summary>From the Main level's start, with the key, through the gate and the boss door.</summary>
+    protected static void ThroughTheDoors() {
         WalkTo(S + new Vector3(12, 1, 0));
         Play("press Interact\nwait 1");
         WalkTo(S);

@@ -108,6 +108,6 @@ namespace UnityEngine {
     public static class Random {
         internal static System.Random generator = new System.Random(1);
         public static int Range(int min, int max) => max > min ? generator.Next(min, max) : min;
-        public static float Range(float min, float max) => min + (float)generator.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + generator.Next(1 << 24) / (float)((1 << 24) - 1) * (max - min);
     }
 }
