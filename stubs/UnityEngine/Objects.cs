@@ -73,7 +73,7 @@ namespace UnityEngine {
 
         public Scene scene => new Scene(sceneData);
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (transform.parent is null ? sceneData != null : transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => active && !destroyed && (transform.parent is null ? sceneData != null : transform.parent.gameObject.activeInHierarchy);
         internal bool Awakened => sceneData != null && sceneData != Engine.building;
 
         public void SetActive(bool value) {
@@ -144,7 +144,7 @@ namespace UnityEngine {
     public class Transform : Component, IEnumerable<Transform> {
         Transform parentTransform;
         internal readonly List<Transform> children = new List<Transform>();
-        public Vector3 localPosition;
+        internal Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
         Quaternion rot = Quaternion.identity;
 
