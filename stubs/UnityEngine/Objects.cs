@@ -55,7 +55,6 @@ namespace UnityEngine {
         public string tag = "Untagged";
         public int layer;
         public Transform transform { get; }
-        public override string name { get; set; }
 
         /// <summary>Belongs to the scene being built, else to the newest loaded one; a RectTransform in
         /// components becomes its transform.</summary>
