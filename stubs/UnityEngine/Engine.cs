@@ -12,7 +12,7 @@ namespace UnityEngine {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         internal static readonly List<SceneData> scenes = new List<SceneData>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static readonly List<Pending> invokes = new List<Pending>();
         static readonly List<Routine> routines = new List<Routine>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
@@ -65,13 +65,10 @@ namespace UnityEngine {
                 if (p.owner) Send(p.owner, p.method);
             }
             SendAll("LateUpdate");
-            foreach (var o in doomed.ToArray()) {
-                if (o is GameObject go) {
-                    go.transform.parent = null;
-                    go.sceneData?.roots.Remove(go);
-                    Kill(go);
-                }
-                else if (o is Component c) { c.destroyed = true; c.gameObject.components.Remove(c); behaviours.Remove(c as MonoBehaviour); }
+            foreach (var go in doomed.ToArray()) {
+                go.transform.parent = null;
+                go.sceneData?.roots.Remove(go);
+                Kill(go);
             }
             doomed.Clear();
         }
@@ -98,8 +95,8 @@ namespace UnityEngine {
         }
 
         /// <summary>Calls a script's method by name, private ones too, the most derived first; an exception
-        /// is printed as the console would and play goes on. False when there is no such method.</summary>
-        internal static bool Send(MonoBehaviour b, string name, params object[] args) {
+        /// is printed as the console would and play goes on.</summary>
+        internal static void Send(MonoBehaviour b, string name, params object[] args) {
             var key = (b.GetType(), name);
             if (!methods.TryGetValue(key, out var m)) {
                 for (var t = b.GetType(); m == null && t != typeof(MonoBehaviour); t = t.BaseType)
@@ -107,10 +104,9 @@ namespace UnityEngine {
                         .FirstOrDefault(x => x.Name == name);
                 methods[key] = m;
             }
-            if (m == null) return false;
+            if (m == null) return;
             try { m.Invoke(b, m.GetParameters().Length == 0 ? null : args); }
             catch (TargetInvocationException e) { Print(e.InnerException); }
-            return true;
         }
 
         static void Print(Exception e) => Console.WriteLine($"{e.GetType().Name}: {e.Message}");

@@ -26,9 +26,9 @@ namespace UnityEngine {
         /// <summary>A destroyed or unloaded object tests false.</summary>
         public static implicit operator bool(Object o) => o is not null && o.Alive;
 
-        /// <summary>Takes effect at the end of the frame.</summary>
+        /// <summary>Takes effect at the end of the frame; the scripts destroy whole objects only.</summary>
         public static void Destroy(Object obj) {
-            if (obj) Engine.doomed.Add(obj);
+            if (obj is GameObject go && go) Engine.doomed.Add(go);
         }
 
         /// <summary>An active copy named "name(Clone)" with copies of its components, in the newest loaded scene.</summary>
