@@ -117,10 +117,10 @@ public class GameManager : MonoBehaviour {
             yield return null;
         }
 
-        // The lock is cleared one frame before the overlays are hidden.
-        lockResetting = false;
+        // The overlays are hidden a frame later, then the lock is cleared.
         yield return null;
         loadingIcon.gameObject.SetActive(false);
         fadeOut.gameObject.SetActive(false);
+        lockResetting = false;
     }
 }

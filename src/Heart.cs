@@ -23,10 +23,10 @@ public class Heart : MonoBehaviour
         if (Vector3.Distance(transform.position, target.transform.position) < maxRange && Vector3.Distance(transform.position, target.transform.position) > minRange)
         {
             gameObject.SetActive(false);
-            // Plus 5 with no cap, so 98 becomes 103, over the max of 100.
-            if (player.health < 100)
+            // Plus 5, capped at maxHealth, so 98 becomes 100.
+            if (player.health < player.maxHealth)
             {
-                player.health += 5;
+                player.health = Mathf.Min(player.health + 5, player.maxHealth);
             }
         }
     }
