@@ -6,15 +6,15 @@ public class Heart : MonoBehaviour
     public float maxRange ;
     public float minRange ;
     public PlayerController player;
-    Vector3 targetTran;
+    Vector3 targetPos;
 
     /// <summary>
-    /// targetTran is stored but never read.
+    /// targetPos is stored but never read.
     /// </summary>
     void Start()
     {
         target = GameObject.FindWithTag("Player");
-        targetTran = target.transform.position;
+        targetPos = target.transform.position;
     }
 
     void Update()

@@ -73,8 +73,8 @@ public class MenuEnemy : Enemy {
         }
         SceneManager.UnloadSceneAsync(gameObject.scene);
 
-        AsyncOperation unloadOp = SceneManager.LoadSceneAsync("Tutorial", LoadSceneMode.Additive);
-        yield return unloadOp;
+        AsyncOperation tutorialLoadOp = SceneManager.LoadSceneAsync("Tutorial", LoadSceneMode.Additive);
+        yield return tutorialLoadOp;
     }
 
     public override void DoMovement() { }

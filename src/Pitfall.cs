@@ -15,7 +15,7 @@ public class Pitfall : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        IDamagable idama = collision.GetComponent<IDamagable>();
+        IDamagable cDamagable = collision.GetComponent<IDamagable>();
         PlayerController ply = collision.GetComponent<PlayerController>();
         if (ply)
         {
@@ -26,7 +26,7 @@ public class Pitfall : MonoBehaviour
                 ply.health = 0;
                 StartCoroutine(ObjectFall(ply.transform, true));
             }
-        }else if(idama != null)
+        }else if(cDamagable != null)
         {
             if (!falling.Contains(collision.transform))
             {
