@@ -82,7 +82,7 @@ public class Enemy : MonoBehaviour, IDamagable {
     public virtual void DoMovement() {
         Vector3 target = PlayerController.main.transform.position - transform.position;
         target.Normalize();
-        rb2d.velocity = (Vector2)(target * moveSpeed);
+        rb2d.velocity = target * moveSpeed;
     }
 
     public virtual void NoticePlayer() { }
